@@ -70,12 +70,15 @@ public class GameTests : IClassFixture<GameFixture>
     }
 
     [Fact]
-    public void ShedLightColoursWallsInSightUntilMapUpdate()
+    public void ShedLightColoursWallsInSightAndStopsRaysThereUntilMapUpdate()
     {
         var map = MapWithTwoWalls();
-        new Source(new Vec(1, 2), Color.Blue).ShedLight(map);
+        var source = new Source(new Vec(1, 2), Color.Blue);
+        source.ShedLight(map);
         Assert.Equal(Color.Blue, map.HorizontalSegments[3, 2].curColor);
         Assert.Equal(Color.Black, map.HorizontalSegments[4, 2].curColor);
+        Assert.Equal(2 * GameUtil.length, source.rays[source.rayCount / 4].rec.Width); // down, to the wall two rows below
+        Assert.True(source.rays[0].rec.Width > map.background.Width); // right, no wall: past the edge
         map.Update();
         Assert.Equal(Color.Black, map.HorizontalSegments[3, 2].curColor);
     }

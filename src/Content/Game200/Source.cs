@@ -13,6 +13,7 @@ namespace Game200
         public Color color;
         public int diam;
         public bool isFixed;
+        bool wasPressed;
 
         public int rayCount;
         public Ray[] rays;
@@ -24,6 +25,7 @@ namespace Game200
             this.color = color;
             this.diam = 10;
             this.isFixed = false;
+            this.wasPressed = true; // a press held when the light appears does not fix it
 
             this.rayCount = 1001;
             this.rays = new Ray[rayCount];
@@ -42,6 +44,11 @@ namespace Game200
                         if(map.VerticalSegments[i,j].isWallCopy) map.ShineRay(this, (float)Math.Atan2((i - position.X) + 0.5f, j - position.Y));
                     }
                 }
+                for(int i = 0; i < rayCount; i++)
+                {
+                    float angle = i * 2 * (float)Math.PI / rayCount;
+                    rays[i].Update(position, map.ShineRay(this, angle) * GameUtil.length, angle, color);
+                }
             }
         }
         public void Update()
@@ -49,12 +56,14 @@ namespace Game200
             if(!this.isFixed)
             {
                 this.position = GameUtil.MousePos();
-                if(GameUtil.IsMousePressed()) this.isFixed = true;
+                if(GameUtil.IsMousePressed() && !wasPressed) this.isFixed = true;
+                wasPressed = GameUtil.IsMousePressed();
             }
         }
 
         public void DrawRays()
         {
+            if(!this.isFixed) foreach(var ray in rays) ray.Draw();
         }
 
         public void Draw()
