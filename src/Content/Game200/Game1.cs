@@ -67,16 +67,21 @@ namespace Game200
 
             gameState = GameState.Menu;
 
-            levelEditor = new LevelEditor(GameUtil.screenDim.Y / GameUtil.length, GameUtil.screenDim.X / GameUtil.length);
-            map = new Map();
-            sources = new List<Source>();
-            sources.Add(new Source(new Vec(10, 10), new Color(255,0,0,255)));
+            NewRound();
 
             //UI
             start = new Button("start", GameUtil.screenDim.X/2, GameUtil.screenDim.Y/2 - 100);
             youWon = new Button("you_won", GameUtil.screenDim.X/2, GameUtil.screenDim.Y/2);
             exit = new Button("exit", GameUtil.screenDim.X/2, GameUtil.screenDim.Y/2 + 100);
             explain = new Button("explain", GameUtil.screenDim.X/2, GameUtil.screenDim.Y/2);
+        }
+
+        void NewRound()
+        {
+            levelEditor = new LevelEditor(GameUtil.screenDim.Y / GameUtil.length, GameUtil.screenDim.X / GameUtil.length);
+            map = new Map();
+            sources = new List<Source>();
+            sources.Add(new Source(new Vec(10, 10), new Color(255,0,0,255)));
         }
 
         /// <summary>
@@ -104,6 +109,7 @@ namespace Game200
                 case GameState.Menu:
                     start.Update();
                     exit.Update();
+                    explain.Update();
                     if(start.isPressed) gameState = GameState.CreateLevel;
                     if(exit.isPressed) this.Exit();
                     break;
@@ -136,7 +142,11 @@ namespace Game200
                 break;
                 case GameState.Won:
                     youWon.Update();
-                    if(youWon.isPressed) gameState = GameState.Menu;
+                    if(youWon.isPressed)
+                    {
+                        NewRound();
+                        gameState = GameState.Menu;
+                    }
                 break;
             }
             base.Update(gameTime);
@@ -155,6 +165,7 @@ namespace Game200
                     GameUtil.spriteBatch.Begin();
                     start.Draw();
                     exit.Draw();
+                    explain.Draw();
                     GameUtil.spriteBatch.End();
                 break;
                 case GameState.CreateLevel:
