@@ -124,13 +124,13 @@ namespace Game200
             
             for(int i = 0; i < Dimensions.X * GameUtil.length; i++)
             {
-                ShineRay2(source, new Vec(i, 0), newColorData);
-                ShineRay2(source, new Vec(i, Dimensions.Y * GameUtil.length - 1), newColorData);
+                PaintRay(source, new Vec(i, 0), newColorData);
+                PaintRay(source, new Vec(i, Dimensions.Y * GameUtil.length - 1), newColorData);
             }
             for(int j = 0; j < Dimensions.Y * GameUtil.length; j++)
             {
-                ShineRay2(source, new Vec(0, j), newColorData);
-                ShineRay2(source, new Vec(Dimensions.X * GameUtil.length - 1, j), newColorData);
+                PaintRay(source, new Vec(0, j), newColorData);
+                PaintRay(source, new Vec(Dimensions.X * GameUtil.length - 1, j), newColorData);
             }
 
             for(int j = 0; j < Dimensions.Y * GameUtil.length; j++)
@@ -144,7 +144,7 @@ namespace Game200
             background.SetData(colorData);
         }
 
-        public void ShineRay2(Source source, Vec position, Color[] newColorData)
+        public void PaintRay(Source source, Vec position, Color[] newColorData)
         {
             Vec sourcePos = source.position * GameUtil.length;
             if(Math.Abs(sourcePos.X - position.X) < Math.Abs(sourcePos.Y - position.Y)) // == X wall
@@ -158,7 +158,7 @@ namespace Game200
                     int y = sourcePos.Y + count;
                     float x = sourcePos.X + count * (dir) + 0.5f;
 
-                    // Check if pixel on the border of ragnarok
+                    // Check if pixel is out of the map
                     if(!IsInBounds((int)x, y)) break;
 
                     // Check if pixel is a wall
@@ -183,7 +183,7 @@ namespace Game200
                     int x = sourcePos.X + count;
                     float y = sourcePos.Y + count * dir + 0.5f;
 
-                    // Check if pixel on the border of ragnarok
+                    // Check if pixel is out of the map
                     if(!IsInBounds(x, (int)y)) break;
 
                     // Check if pixel is a wall
