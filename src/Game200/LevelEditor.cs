@@ -10,8 +10,8 @@ namespace Game200
         Vec dim;
         Vec coord;
 
-        Segment[,] x;
-        Segment[,] y;
+        Segment[,] horizontalSegments;
+        Segment[,] verticalSegments;
 
         bool isDrawing;
 
@@ -25,15 +25,15 @@ namespace Game200
             this.curTime = 0;
             this.maxTime = 0.05f;
 
-            this.x = new Segment[dim.X, dim.Y];
-            this.y = new Segment[dim.X, dim.Y];
+            this.horizontalSegments = new Segment[dim.X, dim.Y];
+            this.verticalSegments = new Segment[dim.X, dim.Y];
 
             for(int i = 0; i < dim.X; i++)
             {
                 for(int j = 0; j < dim.Y; j++)
                 {
-                    x[i,j] = new Segment(i,j,true, false);
-                    y[i,j] = new Segment(i,j,false, false);
+                    horizontalSegments[i,j] = new Segment(i,j,true, false);
+                    verticalSegments[i,j] = new Segment(i,j,false, false);
                 }
             }
         }
@@ -46,25 +46,25 @@ namespace Game200
                 if(curTime > maxTime && ks.IsKeyDown(Keys.Up) && coord.X > 0)
                 {
                     curTime = 0;
-                    y[coord.X - 1, coord.Y].EditorUpd();
+                    verticalSegments[coord.X - 1, coord.Y].EditorUpd();
                     coord.X--;
                 }
                 if(curTime > maxTime && ks.IsKeyDown(Keys.Down) && coord.X < dim.X - 1)
                 {
                     curTime = 0;
-                    y[coord.X, coord.Y].EditorUpd();
+                    verticalSegments[coord.X, coord.Y].EditorUpd();
                     coord.X++;
                 }
                 if(curTime > maxTime && ks.IsKeyDown(Keys.Left) && coord.Y > 0)
                 {
                     curTime = 0;
-                    x[coord.X, coord.Y - 1].EditorUpd();
+                    horizontalSegments[coord.X, coord.Y - 1].EditorUpd();
                     coord.Y--;
                 }
                 if(curTime > maxTime && ks.IsKeyDown(Keys.Right) && coord.Y < dim.Y - 1)
                 {
                     curTime = 0;
-                    x[coord.X, coord.Y].EditorUpd();
+                    horizontalSegments[coord.X, coord.Y].EditorUpd();
                     coord.Y++;
                 }
                 if(GameUtil.IsMouseReleased()) isDrawing = false;
@@ -86,8 +86,8 @@ namespace Game200
             {
                 for(int j = 0; j < dim.Y; j++)
                 {
-                    map.HorizontalSegments[i,j] = x[i,j];
-                    map.VerticalSegments[i,j] = y[i,j];
+                    map.HorizontalSegments[i,j] = horizontalSegments[i,j];
+                    map.VerticalSegments[i,j] = verticalSegments[i,j];
                 }
             }
             map.SetColorData();
@@ -95,11 +95,11 @@ namespace Game200
 
         public void Draw()
         {
-            foreach(var s in x)
+            foreach(var s in horizontalSegments)
             {
                 s.EditorDraw();
             }
-            foreach(var s in y)
+            foreach(var s in verticalSegments)
             {
                 s.EditorDraw();
             }
