@@ -81,7 +81,7 @@ namespace Game200
             levelEditor = new LevelEditor(GameUtil.screenDim.Y / GameUtil.length, GameUtil.screenDim.X / GameUtil.length);
             map = new Map();
             sources = new List<Source>();
-            sources.Add(new Source(new Vec(10, 10), new Color(255,0,0,255)));
+            sources.Add(new Source(new Vec(10, 10), Color.Red));
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace Game200
         }
         static public Vec MousePos()
         {
-            return ToCoord(new Vector2(Mouse.GetState().X, (float)Mouse.GetState().Y));
+            return ToCoord(new Vector2(Mouse.GetState().X, Mouse.GetState().Y));
         }
         static public Point MousePoint()
         {

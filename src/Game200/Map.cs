@@ -46,13 +46,13 @@ namespace Game200
             int dirY = 1;
             float dy = 1.0f/(float)Math.Tan(angle);
             float dx = (float)Math.Tan(angle);
-            if((float)Math.Sin(angle) < 0) 
+            if(Math.Sin(angle) < 0) 
             { 
                 dirX *= -1;
                 dy *= -1;
             }
             
-            if((float)Math.Cos(angle) < 0)
+            if(Math.Cos(angle) < 0)
             { 
                 dx *= -1;
                 dirY *= -1;
@@ -149,7 +149,7 @@ namespace Game200
             Vec sourcePos = source.position * GameUtil.length;
             if(Math.Abs(sourcePos.X - position.X) < Math.Abs(sourcePos.Y - position.Y)) // == X wall
             {       
-                float dir = ((float)(sourcePos.X - position.X)) / ((float)(sourcePos.Y - position.Y));
+                float dir = (float)(sourcePos.X - position.X) / (sourcePos.Y - position.Y);
                 int incr; if(sourcePos.Y < position.Y) incr = 1; else incr = -1;
 
                 int count = 0;
@@ -174,7 +174,7 @@ namespace Game200
             else // == Y Wall
             {
                 if(sourcePos.X == position.X && sourcePos.Y == position.Y) return;
-                float dir = ((float)(sourcePos.Y - position.Y))/((float)(sourcePos.X - position.X));
+                float dir = (float)(sourcePos.Y - position.Y) / (sourcePos.X - position.X);
                 int incr; if(sourcePos.X < position.X) incr = 1; else incr = -1;
 
                 int count = 0;
@@ -207,13 +207,13 @@ namespace Game200
         }
         Color ChangeLuminosity(Color color, float distSq)
         {
-            Color c = new Color(color, (int)color.A);
+            Color c = new Color(color, color.A);
             float radius = 1000000;
             distSq = Math.Min(radius, distSq);
             float coef = 0.8f;
-            c.R = (byte)(Math.Min((float)color.R * coef + 0.5f, 255));
-            c.G = (byte)(Math.Min((float)color.G * coef + 0.5f, 255));
-            c.B = (byte)(Math.Min((float)color.B * coef + 0.5f, 255));
+            c.R = (byte)(Math.Min(color.R * coef + 0.5f, 255));
+            c.G = (byte)(Math.Min(color.G * coef + 0.5f, 255));
+            c.B = (byte)(Math.Min(color.B * coef + 0.5f, 255));
 
             return c;
         }

@@ -68,7 +68,7 @@ namespace Game200
 
         public void Draw()
         {
-            GameUtil.SimpleDraw(image, position, color, (float)diam/(float)image.Width);
+            GameUtil.SimpleDraw(image, position, color, (float)diam/image.Width);
         }
     }
 }
